@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -83,7 +84,7 @@ namespace automated_launch
         // Visible top-level windows with a caption, of the given processes (all processes when null)
         private static IntPtr[] GetTopWindows(int[] procIds, string captionLike)
         {
-            var found = new System.Collections.Generic.List<IntPtr>();
+            var found = new List<IntPtr>();
             EnumWindows((hWnd, lParam) =>
             {
                 GetWindowThreadProcessId(hWnd, out var procId);
@@ -125,10 +126,11 @@ namespace automated_launch
             var hWnd = WaitAppWindow(procName, "", timeoutSec);
             if (hWnd == IntPtr.Zero) return Tuple.Create("", "");
 
+            var caption = GetText(hWnd);
             var className = new StringBuilder(256);
             GetClassName(hWnd, className, className.Capacity);
-            AL.Log("Found window: " + GetText(hWnd) + " [" + className + "]");
-            return Tuple.Create(GetText(hWnd), className.ToString());
+            AL.Log("Found window: " + caption + " [" + className + "]");
+            return Tuple.Create(caption, className.ToString());
         }
 
         public static bool ActivateApplication(string procName, string caption, int timeoutSec)

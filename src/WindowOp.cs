@@ -169,10 +169,11 @@ namespace automated_launch
             }
             else
             {
-                // One process: the game runs when its window is no longer the launcher's
+                // One process: the game runs when its window is no longer the launcher's, once that is known
                 var hWnd = GetAppWindow(gameProc, "");
                 GetWindowRect(hWnd, out var curRect);
-                gameRuns = hWnd != IntPtr.Zero && !curRect.Equals(appRect) && !curRect.Equals(resRect);
+                gameRuns = hWnd != IntPtr.Zero && !appRect.Equals(new Rect()) && !curRect.Equals(appRect)
+                           && !curRect.Equals(resRect);
             }
 
             if (gameRuns) AL.Log("Game " + gameProc + " started");

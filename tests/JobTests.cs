@@ -60,6 +60,7 @@ namespace automated_launch
 
                 // One process (Hitman): over when its window is no longer the launcher's
                 Assert.False(WindowOp.Dispatcher("HMA", "HMA", launcherRect, launcherRect, true));
+                Assert.False(WindowOp.Dispatcher("HMA", "HMA", new WindowOp.Rect(), new WindowOp.Rect(), false));
                 var otherRect = new WindowOp.Rect {Right = 1, Bottom = 1};
                 Assert.True(WindowOp.Dispatcher("HMA", "HMA", otherRect, otherRect, true));
             }

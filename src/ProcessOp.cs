@@ -37,6 +37,7 @@ namespace automated_launch
             proc.StartInfo.RedirectStandardOutput = true;
             proc.StartInfo.FileName = procPath;
             proc.Start();
+            proc.BeginOutputReadLine();
         }
 
         public static bool IsProcessOpen(string processName)

@@ -1,4 +1,6 @@
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -39,6 +41,13 @@ namespace automated_launch
                 Assert.False(ProcessOp.WaitProcess("al_sleeper", 1));
 
                 var sleeper = standIns.Run(standIns.Place("al_sleeper", "/bin/sleep"), "60");
+                // Started with its output redirected: a program that writes more than a pipe holds runs to its end
+                var talker = Path.Combine(Path.GetDirectoryName(sleeper.StartInfo.FileName), "al_talker");
+                File.WriteAllText(talker, "#!/bin/sh\nseq 200000\n: > " + talker + ".ended\n");
+                Process.Start(new ProcessStartInfo("chmod", "+x " + talker) {UseShellExecute = false}).WaitForExit();
+                ProcessOp.StartProcess(talker);
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(talker + ".ended"), 5000));
+
                 Assert.True(ProcessOp.WaitProcess("al_sleeper", 5));
                 Assert.True(ProcessOp.IsProcessOpen("al_sleeper"));
                 Assert.False(ProcessOp.WaitProcessExit("al_sleeper", 1));

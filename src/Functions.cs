@@ -31,7 +31,7 @@ namespace automated_launch
 
         private static string RegeditGetValue(string keyName, string valueName)
         {
-            var keyValue = (string) Registry.GetValue(keyName, valueName, null);
+            var keyValue = Registry.GetValue(keyName, valueName, null)?.ToString();
             if (keyValue != null) return keyValue;
             return null;
         }

@@ -11,7 +11,12 @@ namespace automated_launch
         public void StartEndsEarlierInstanceAndClicksThroughFallout4Launcher()
         {
             using (var standIns = new StandIns())
+            using (var firstUp = new StandIns())
             {
+                // The launcher's process, up before the instances and with no window yet: they find it
+                // first and list no process further (under Mono, one that ends while listed makes them throw)
+                firstUp.Run(firstUp.Place("Fallout4Launcher", "/bin/sleep"), "60");
+
                 // The runtime under the program's name, as automated_launch.exe runs on Windows
                 var runtime = standIns.Place("automated_launch", Process.GetCurrentProcess().MainModule.FileName);
                 var exe = typeof(AL).Assembly.Location;

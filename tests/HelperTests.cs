@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -44,7 +43,7 @@ namespace automated_launch
                 // Started with its output redirected: a program that writes more than a pipe holds runs to its end
                 var talker = Path.Combine(Path.GetDirectoryName(sleeper.StartInfo.FileName), "al_talker");
                 File.WriteAllText(talker, "#!/bin/sh\nseq 200000\n: > " + talker + ".ended\n");
-                Process.Start(new ProcessStartInfo("chmod", "+x " + talker) {UseShellExecute = false}).WaitForExit();
+                standIns.Run("/bin/chmod", "+x", talker).WaitForExit();
                 ProcessOp.StartProcess(talker);
                 Assert.True(SpinWait.SpinUntil(() => File.Exists(talker + ".ended"), 5000));
 

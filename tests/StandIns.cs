@@ -11,7 +11,8 @@ using Xunit;
 namespace automated_launch
 {
     // Copies of the stand-ins (stubs/window, or any program) under the process names the jobs wait for,
-    // in a folder of their own; Dispose ends the processes that run from that folder, by their id
+    // in a folder of their own; Dispose ends the processes that run from that folder, by their id, and waits
+    // for them (under Mono, the program's process lists throw on one that ends while listed)
     public sealed class StandIns : IDisposable
     {
         private static readonly string Window = Path.GetFullPath(Path.Combine(
@@ -54,7 +55,10 @@ namespace automated_launch
         public void Dispose()
         {
             foreach (var proc in names.SelectMany(Running))
+            {
                 proc.Kill();
+                proc.WaitForExit(5000);
+            }
             Directory.Delete(dir, true);
         }
     }

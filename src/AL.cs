@@ -1710,18 +1710,17 @@ namespace automated_launch
         // пока используется для check terminate, kill all previous instances
         public static void CleanFromLauncherInstances(string pName)
         {
-            Process currentProcess = new Process();
-            currentProcess = Process.GetCurrentProcess();
+            Process currentProcess = Process.GetCurrentProcess();
 
-            Process localById;
+            Process process;
             Process[] processes = Process.GetProcesses();
             for (int i = 0; i < processes.Length; i++)
             {
-                localById = processes[i];
+                process = processes[i];
 
-                if (localById.ProcessName.Contains(pName) && localById.Id != currentProcess.Id)
+                if (process.ProcessName.Contains(pName) && process.Id != currentProcess.Id)
                 {
-                    localById.Kill();
+                    process.Kill();
                 }
             }
         }

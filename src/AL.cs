@@ -385,13 +385,13 @@ namespace automated_launch
 
         public static void Minecraft()
         {
-            string ProcessName = "Minecraft Launcher";
-            string curProcName = ProcessOp.GetProcNameByAppTitle(ProcessName);
+            string captionName = "Minecraft Launcher";
+            string curProcName = ProcessOp.GetProcNameByAppTitle(captionName);
 
-            string userPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData).ToString();
+            string userPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             string fileToWatch = userPath + "\\.minecraft\\launcher_profiles.json";
 
-            if (WindowOp.PrepareAppWindow(curProcName, ProcessName, 600))
+            if (WindowOp.PrepareAppWindow(curProcName, captionName, 600))
             {
                 // If timeout, then stop and exit from the application
                 int startTimer = System.Environment.TickCount;
@@ -402,7 +402,7 @@ namespace automated_launch
                     if (Functions.SearchKeywordInFile(fileToWatch, "username"))
                     {
                         // Click "PLAY" button
-                        MouseOp.ClickWindowCoordinates(ProcessName, 450, 540);
+                        MouseOp.ClickWindowCoordinates(captionName, 450, 540);
                         Log("Done. Exiting.");
                         return;
                     }
@@ -411,7 +411,7 @@ namespace automated_launch
 
                     if (Environment.TickCount - startTimer >= 900000) // 900 sec
                     {
-                        Log("Error: [Time out] - Can't prepare " + ProcessName + " launcher");
+                        Log("Error: [Time out] - Can't prepare " + captionName + " launcher");
                         return;
                     }
                 }

@@ -1727,10 +1727,10 @@ namespace automated_launch
 
         public static void Log(string errorDescription)
         {
-            string logFolder = System.Windows.Forms.Application.StartupPath + "\\log.log";
+            string logFlagFile = System.Windows.Forms.Application.StartupPath + "\\log.log";
             bool enableMultiLog = false;
 
-            if (System.IO.File.Exists(logFolder))
+            if (System.IO.File.Exists(logFlagFile))
             {
                 enableMultiLog = true;
             }

@@ -11,15 +11,15 @@ namespace automated_launch
     {
         public static bool SearchKeywordInFile(string pathToFile, string searchKeyword)
         {
-            var lftxt = ReadFileToList(pathToFile);
-            if (lftxt == null)
+            var txtList = ReadFileToList(pathToFile);
+            if (txtList == null)
             {
                 AL.Log("File read failure");
                 return false;
             }
 
-            foreach (var lf in lftxt)
-                if (lf.Contains(searchKeyword))
+            foreach (var line in txtList)
+                if (line.Contains(searchKeyword))
                 {
                     AL.Log("Keyword found!");
                     return true;
@@ -31,9 +31,7 @@ namespace automated_launch
 
         private static string RegeditGetValue(string keyName, string valueName)
         {
-            var keyValue = Registry.GetValue(keyName, valueName, null)?.ToString();
-            if (keyValue != null) return keyValue;
-            return null;
+            return Registry.GetValue(keyName, valueName, null)?.ToString();
         }
 
         private static bool RegeditSetValue(string keyName, string valueName, object value)

@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts automated_launch.exe as a user would here (J1), against the stand-ins: under Xvfb, with the
+# Starts automated_launch.exe as a user would here, against the stand-ins: under Xvfb, with the
 # stand-in user32 (stubs/user32) and a stand-in Fallout 4 launcher (stubs/window as Fallout4Launcher,
 # window "Fallout 4", its button at (770, 40) starts a stand-in Fallout4), logging on; then shows the log.
 set -eu
